@@ -1,0 +1,31 @@
+namespace welnerex
+{
+    using System;
+    using System.Windows.Forms;
+
+    internal static class Program
+    {
+        [MTAThread]
+        private static void Main()
+        {
+            bool createNew = true;
+            using (new System.Threading.Mutex(createNew))
+            {
+                if (createNew)
+                {
+                    // The intro form is painted before the message loop starts, so it stays
+                    // visible while MainForm is constructed.
+                    IntroForm introForm = new IntroForm();
+                    introForm.Show();
+                    introForm.Refresh();
+                    MainForm form2 = new MainForm();
+                    Application.Run(form2);
+                }
+                else
+                {
+                    Application.Exit();
+                }
+            }
+        }
+    }
+}

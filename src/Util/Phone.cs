@@ -1,0 +1,15 @@
+using System;
+using System.Runtime.InteropServices;
+using OpenNETCF.Windows.Forms;
+
+namespace welnerex.Util
+{
+    public class Phone
+    {
+        /// <summary>
+        /// Returns a pointer into native memory, not a managed string.
+        /// </summary>
+        [DllImport("otpcore.dll")]
+        public static extern IntPtr GetPhoneNumber();
+    }
+}
