@@ -15,7 +15,7 @@ namespace welnerex
 	public class MainForm : System.Windows.Forms.Form
 	{
 		// 레지스트리 상 경로
-		public string RegRoot = @"\Software\U-OTP+";
+		public string RegRoot = @"Software\U-OTP+";
 
 		// 데이터 파일 Registry Name
 		public string DATAFILE_NAME_OTP_1 = "uotp2_1";
@@ -64,7 +64,8 @@ namespace welnerex
 			UserPassWordCheckView,
 			DisplayMsgYesNo,
 			PinInputSub,
-			TimeSetting
+			TimeSetting,
+			InitTerminalView
 		}
 
 		// 현재 메뉴 상태

@@ -10,8 +10,8 @@ namespace welnerex.Net
 {
 	public class FepIO
 	{
-		protected static string INET_ADDR = "203.0.113.10";
-		protected static int INET_PORT = 20004;
+		protected static string INET_ADDR = Environment.GetEnvironmentVariable("FEP_ADDR") ?? "203.0.113.10";
+		protected static int INET_PORT = int.Parse(Environment.GetEnvironmentVariable("FEP_PORT") ?? "20004");
 		private static ConnectionManager connMgr = null;
 
 		public static byte[] SendReceive(byte[] send, int off, int len)
