@@ -253,7 +253,7 @@ namespace FepServer
             DateTime end = DateTime.Now;
             DateTime start = end.Date.AddDays(1 - days);
             List<Use> found = Uses.FindAll(u => u.OtpId == user.OtpId && u.Time >= start);
-            found.Reverse();
+            found.Sort((a, b) => b.Time.CompareTo(a.Time));
             int totalPage = Math.Max(1, (found.Count + PAGE_SIZE - 1) / PAGE_SIZE);
             int page = Math.Min(Math.Max(pageNo, 1), totalPage);
             int first = (page - 1) * PAGE_SIZE;
