@@ -11,7 +11,7 @@ namespace welnerex
     {
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.Label labelMsg;
-        private MainForm owner;
+        protected MainForm owner;
         public MainForm.MenuNum menuNum;
 
         #region Component Designer generated code

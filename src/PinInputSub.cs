@@ -5,15 +5,15 @@ using System.Windows.Forms;
 namespace welnerex
 {
     /// <summary>
-    /// Lock password entry at start. A right password opens the OTP screen. CheckPassWord holds
-    /// the rule the password screens share.
+    /// Lock password entry at start. A right password opens the OTP screen; the other password
+    /// screens derive from this one and go on elsewhere. CheckPassWord holds the rule they share.
     /// </summary>
     public class PinInputSub : UserControl
     {
         private System.ComponentModel.IContainer components;
-        private System.Windows.Forms.Label label1;
-        private TextBox textBoxPass;
-        private MainForm owner;
+        protected System.Windows.Forms.Label label1;
+        protected TextBox textBoxPass;
+        protected MainForm owner;
 
         #region Component Designer generated code
         /// <summary>
@@ -80,11 +80,26 @@ namespace welnerex
 
         public void menuItemOk_Click(object sender, EventArgs e)
         {
-            if (CheckPassWord(owner, textBoxPass.Text, MainForm.MenuNum.PinInputSub))
+            if (CheckPassWord(owner, textBoxPass.Text, owner.menuNum))
             {
-                owner.menuNum = MainForm.MenuNum.OtpView;
-                owner.ShowHideMainPanel();
+                PassWordRight();
             }
+        }
+
+        /// <summary>
+        /// Opens the screen that follows a right password.
+        /// </summary>
+        protected virtual void PassWordRight()
+        {
+            owner.menuNum = MainForm.MenuNum.OtpView;
+            owner.ShowHideMainPanel();
+        }
+
+        public void buttonUp_Click(object sender, EventArgs e)
+        {
+            textBoxPass.Text = "";
+            owner.menuNum = MainForm.MenuNum.OtpView;
+            owner.ShowHideMainPanel();
         }
 
         /// <summary>

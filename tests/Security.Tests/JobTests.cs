@@ -149,6 +149,7 @@ namespace Security.Tests
             Menu(f, "확인");
             Assert.Equal(MainForm.MenuNum.SerialNumberIssueView, f.menuNum);
             Assert.NotEqual(oid, f.oidValue);
+            Assert.Equal(2, f.ReadDataFile(new DeviceProfile().SerialNumber));
         }
 
         [Fact]
