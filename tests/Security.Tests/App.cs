@@ -24,6 +24,7 @@ namespace Security.Tests
         static readonly string DataFile = Path.Combine(Path.GetTempPath(), "fep-test.dat");
         static readonly List<MainForm> Forms = new List<MainForm>();
         static readonly List<OtpView> OtpViews = new List<OtpView>();
+        static readonly string SettingKey;
 
         static App()
         {
@@ -35,6 +36,7 @@ namespace Security.Tests
             Environment.SetEnvironmentVariable("FEP_PORT", Port.ToString());
             File.Delete(DataFile);
             StartServer(0);
+            SettingKey = Start().RegRoot + @"\Setting";
         }
 
         public static void StartServer(int clockOffset)
@@ -51,9 +53,15 @@ namespace Security.Tests
             Environment.SetEnvironmentVariable("DEVICE_SERIAL", null);
         }
 
+        /// <summary>The program's data key (RegRoot\Setting), open for writing; null before it exists.</summary>
+        public static RegistryKey Setting()
+        {
+            return Registry.CurrentUser.OpenSubKey(SettingKey, true);
+        }
+
         public static void ClearRegistry()
         {
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\U-OTP+\Setting", true))
+            using (RegistryKey key = Setting())
                 if (key != null)
                     foreach (string name in key.GetValueNames())
                         key.DeleteValue(name);

@@ -169,14 +169,14 @@ namespace Security.Tests
             Assert.Equal(2, f.mUserPassWordSetView.nIndex);
             Assert.Equal("종료", f.Menu.MenuItems[1].Text);
 
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\U-OTP+\Setting", true))
-                key.SetValue("uotp2_2", new byte[84]);
+            using (RegistryKey key = Setting())
+                key.SetValue(f.DATAFILE_NAME_OTP_2, new byte[84]);
             f = Start();
             Assert.Contains("데이터 파일 읽기에 실패", Msg(f));
             Assert.Equal((MainForm.MenuNum)0, f.displayMsg.menuNum);
 
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\U-OTP+\Setting", true))
-                key.DeleteValue("uotp2_2");
+            using (RegistryKey key = Setting())
+                key.DeleteValue(f.DATAFILE_NAME_OTP_2);
             f = Start();
             Assert.Contains("데이터 파일 읽기에 실패", Msg(f));
         }
