@@ -5,7 +5,7 @@ set -euo pipefail
 cd "$(dirname "$0")"
 
 need=""
-for p in mono-complete xvfb fonts-nanum gcc libssl-dev; do
+for p in mono-complete xvfb xserver-xephyr fonts-nanum gcc libssl-dev; do
     dpkg -s "$p" >/dev/null 2>&1 || need="$need $p"
 done
 if [ -n "$need" ]; then
