@@ -56,7 +56,7 @@ namespace welnerex.Net
 			if(!IsError())
 			{
 				// If the body is under 4 bytes or missing, _otpTime keeps its earlier value.
-				if(len - FepHeader.SIZE >= 4 && b != null && b.Length >= FepHeader.SIZE + 4)
+				if(len - FepHeader.SIZE >= 4 && b != null && b.Length >= off + FepHeader.SIZE + 4)
 				{
 					byte[] tmp;
 					tmp = new byte[4];
@@ -64,7 +64,7 @@ namespace welnerex.Net
 					{
 						// The wire order is reversed here so that BitConverter reads the value on
 						// a little-endian device.
-						tmp[4 - i - 1] = b[FepHeader.SIZE + i];
+						tmp[4 - i - 1] = b[off + FepHeader.SIZE + i];
 					}
 					
 					_otpTime = BitConverter.ToInt32(tmp, 0);

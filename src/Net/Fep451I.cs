@@ -97,15 +97,15 @@ namespace welnerex.Net
 					return;
 				}
 				
-				_otpSerialNumber = Encoding.Default.GetString(cipher, off + FIELD_OFFSET[OTP_SERIAL_NUMBER], FIELD_LENGTH[OTP_SERIAL_NUMBER]);
+				_otpSerialNumber = Encoding.Default.GetString(cipher, FIELD_OFFSET[OTP_SERIAL_NUMBER], FIELD_LENGTH[OTP_SERIAL_NUMBER]);
 
 				// int.Parse throws on a non-numeric 11-character field, and then the serial number
 				// is already set but the later fields are not.
-				_otpId = int.Parse(Encoding.Default.GetString(cipher, off + FIELD_OFFSET[OTP_ID], FIELD_LENGTH[OTP_ID]));
+				_otpId = int.Parse(Encoding.Default.GetString(cipher, FIELD_OFFSET[OTP_ID], FIELD_LENGTH[OTP_ID]));
 
-				_otpKey = Encoding.Default.GetString(cipher, off + FIELD_OFFSET[OTP_KEY], FIELD_LENGTH[OTP_KEY]);
-				_userHash = Encoding.Default.GetString(cipher, off + FIELD_OFFSET[USER_HASH], FIELD_LENGTH[USER_HASH]);
-				_issueInfo = Encoding.Default.GetString(cipher, off + FIELD_OFFSET[ISSUE_INFO], FIELD_LENGTH[ISSUE_INFO]);
+				_otpKey = Encoding.Default.GetString(cipher, FIELD_OFFSET[OTP_KEY], FIELD_LENGTH[OTP_KEY]);
+				_userHash = Encoding.Default.GetString(cipher, FIELD_OFFSET[USER_HASH], FIELD_LENGTH[USER_HASH]);
+				_issueInfo = Encoding.Default.GetString(cipher, FIELD_OFFSET[ISSUE_INFO], FIELD_LENGTH[ISSUE_INFO]);
 			}			
 		}
 	}	

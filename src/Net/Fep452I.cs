@@ -62,7 +62,7 @@ namespace welnerex.Net
 					return;
 				}
 
-				_otp = Encoding.Default.GetString(cipher, off + FIELD_OFFSET[OTP], FIELD_LENGTH[OTP]);				
+				_otp = Encoding.Default.GetString(cipher, FIELD_OFFSET[OTP], FIELD_LENGTH[OTP]);				
 			}			
 		}
 	}	

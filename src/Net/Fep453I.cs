@@ -120,18 +120,18 @@ namespace welnerex.Net
 				if (welnerex.Util.SEED.Decrypt(_cipherKey, _cipherKey.Length, CIPHER_ROUND, b, off + FepHeader.SIZE, len - FepHeader.SIZE, enc) <= 0)
 					return;
 
-				_stDate = System.Text.Encoding.Default.GetString(enc, off + FIELD_OFFSET[ST_DATE], FIELD_LENGTH[ST_DATE]);
-				_edDate = System.Text.Encoding.Default.GetString(enc, off + FIELD_OFFSET[ED_DATE], FIELD_LENGTH[ED_DATE]);
+				_stDate = System.Text.Encoding.Default.GetString(enc, FIELD_OFFSET[ST_DATE], FIELD_LENGTH[ST_DATE]);
+				_edDate = System.Text.Encoding.Default.GetString(enc, FIELD_OFFSET[ED_DATE], FIELD_LENGTH[ED_DATE]);
 				// Page and count fields must hold digits, with surrounding spaces allowed, or
 				// int.Parse throws FormatException.
-				_totalPage = int.Parse(System.Text.Encoding.Default.GetString(enc, off + FIELD_OFFSET[TOTAL_PAGE], FIELD_LENGTH[TOTAL_PAGE]));
-				_curPage = int.Parse(System.Text.Encoding.Default.GetString(enc, off + FIELD_OFFSET[CUR_PAGE], FIELD_LENGTH[CUR_PAGE]));
-				_dataNum = int.Parse(System.Text.Encoding.Default.GetString(enc, off + FIELD_OFFSET[DATA_NUM], FIELD_LENGTH[DATA_NUM]));
+				_totalPage = int.Parse(System.Text.Encoding.Default.GetString(enc, FIELD_OFFSET[TOTAL_PAGE], FIELD_LENGTH[TOTAL_PAGE]));
+				_curPage = int.Parse(System.Text.Encoding.Default.GetString(enc, FIELD_OFFSET[CUR_PAGE], FIELD_LENGTH[CUR_PAGE]));
+				_dataNum = int.Parse(System.Text.Encoding.Default.GetString(enc, FIELD_OFFSET[DATA_NUM], FIELD_LENGTH[DATA_NUM]));
 
-				int idx = off + FIELD_OFFSET[DATA_NUM] + FIELD_LENGTH[DATA_NUM];				
+				int idx = FIELD_OFFSET[DATA_NUM] + FIELD_LENGTH[DATA_NUM];				
 				int recLen = FIELD_LENGTH[USE_DATE] + FIELD_LENGTH[USE_TIME] + FIELD_LENGTH[USE_FLAG] + FIELD_LENGTH[USE_NAME];
 				// The record count is bounded by the 9-slot arrays and by the decrypted length.
-				// With off 0, nine records need 30 + 9 * 98 = 912 bytes. Out of range, the count
+				// Nine records need 30 + 9 * 98 = 912 bytes. Out of range, the count
 				// becomes 0 and no records are read, but the dates and pages stay set.
 				if (_dataNum < 0 || _dataNum > _useDate.Length || idx < 0 || idx + _dataNum * recLen > enc.Length)
 				{

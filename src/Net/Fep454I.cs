@@ -58,7 +58,7 @@ namespace welnerex.Net
                 if (SEED.Decrypt(_cipherKey, _cipherKey.Length, CIPHER_ROUND, b, off + FepHeader.SIZE,
                     len - FepHeader.SIZE, data) > 0)
                 {
-                    string sData = Encoding.Default.GetString(data, off, data.Length);
+                    string sData = Encoding.Default.GetString(data, 0, data.Length);
 
                     // Newlines are dropped so that the OTP is taken from the true end of the text.
                     sData = sData.Replace("\n", "");
@@ -78,9 +78,9 @@ namespace welnerex.Net
 
                     // The last eight characters are the OTP. Any '|' in the text before them
                     // becomes a line break.
-                    if (sData.Length >= 8 + off)
+                    if (sData.Length >= 8)
                     {
-                        _helpMsg = sData.Substring(0, sData.Length - 8 - off);
+                        _helpMsg = sData.Substring(0, sData.Length - 8);
                         _helpMsg = _helpMsg.Replace("|", "\r\n");
                         _otp = sData.Substring(sData.Length - 8, 8);
                     }

@@ -112,6 +112,40 @@ namespace Security.Tests
         }
 
         [Fact]
+        public void FepRepliesAreReadWhereTheyStandInTheBuffer()
+        {
+            byte[] key = new byte[20];
+            Fep453I page = new Fep453I();
+            page.CipherKey = key;
+            byte[] b = Shifted(Reply("", "0000", Seal(key, "2026-12-012026-12-14" + "0001" + "0001" + "00")));
+            page.SetBytes(b, 3, b.Length - 3);
+            Assert.Equal("2026-12-01", page.StDate);
+
+            Fep454I help = new Fep454I();
+            help.CipherKey = key;
+            b = Shifted(Reply("", "0000", Seal(key, "도움말0012345 ")));
+            help.SetBytes(b, 3, b.Length - 3);
+            Assert.Equal("도움말", help.HelpMsg);
+
+            Fep452I reset = new Fep452I();
+            reset.CipherKey = key;
+            b = Shifted(Reply("", "0000", Seal(key, "0012345 ")));
+            reset.SetBytes(b, 3, b.Length - 3);
+            Assert.Equal("0012345 ", reset.Otp);
+
+            Fep451I issue = new Fep451I();
+            string body = Field("1234567890123456", 20) + "00000000042" + Field("", 40) + Field("", 64) + Field("서비스", 80);
+            b = Shifted(Reply(HexKey, "0000", Seal(StringUtil.HexToBytes(HexKey), body)));
+            issue.SetBytes(b, 3, b.Length - 3);
+            Assert.Equal("1234567890123456    ", issue.OtpSerialNumber);
+
+            Fep407I clock = new Fep407I();
+            b = Shifted(Reply("", "0000", new byte[] { 0, 0, 1, 2 }));
+            clock.SetBytes(b, 3, b.Length - 3);
+            Assert.Equal(258, clock.OtpTime);
+        }
+
+        [Fact]
         public void StringUtilGroupsTextAndReadsHex()
         {
             Assert.Equal("123-456-78", StringUtil.ChangeText("12345678", 3, "-"));
@@ -287,6 +321,13 @@ namespace Security.Tests
             m.Write(h.GetBytes(), 0, FepHeader.SIZE);
             m.Write(body, 0, body.Length);
             return m.ToArray();
+        }
+
+        static byte[] Shifted(byte[] reply)
+        {
+            byte[] b = new byte[3 + reply.Length];
+            reply.CopyTo(b, 3);
+            return b;
         }
 
         static string Field(string text, int width)
