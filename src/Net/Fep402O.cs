@@ -152,9 +152,8 @@ namespace welnerex.Net
 			os.Write(b, 0, b.Length);
 			osBefore.Write(System.Text.Encoding.Default.GetBytes(_telId.PadRight(FIELD_LENGTH[TEL_ID])), 0, FIELD_LENGTH[TEL_ID]);
 			int c = 0;
-			// Unlike the other fields this one gets no padding, so the formatted id must already
-			// give 11 bytes.
-			osBefore.Write(System.Text.Encoding.Default.GetBytes(c.ToString(_otpId)), 0, FIELD_LENGTH[OTP_ID]);
+			// Like the other fields this one is padded, so a 10-digit number also gives 11 bytes.
+			osBefore.Write(System.Text.Encoding.Default.GetBytes(c.ToString(_otpId).PadRight(FIELD_LENGTH[OTP_ID])), 0, FIELD_LENGTH[OTP_ID]);
 			osBefore.Write(System.Text.Encoding.Default.GetBytes(_hsetModel.PadRight(FIELD_LENGTH[HSET_MODEL])), 0, FIELD_LENGTH[HSET_MODEL]);
 			osBefore.Write(System.Text.Encoding.Default.GetBytes(_hsetId.PadRight(FIELD_LENGTH[HSET_ID])), 0, FIELD_LENGTH[HSET_ID]);
 			// Version 2 is written as "0002".

@@ -178,6 +178,10 @@ namespace Security.Tests
                     new[] { dp.Model, dp.Manufacture, dp.Revision, dp.SerialNumber, dp.SubscriberID, dp.PhoneNumber, dp.Telco });
                 Assert.True(dp.IsProfileOK());
 
+                setenv("DEVICE_PHONE", "+82111234567", 1);
+                byte[] request = new Fep402O().GetBytes();
+                Assert.Equal("0111234567 ", Encoding.Default.GetString(request, FepHeader.SIZE + Fep402O.FIELD_OFFSET[Fep402O.OTP_ID], 11));
+
                 setenv("DEVICE_REVISION", "", 1);
                 setenv("DEVICE_PHONE", "", 1);
                 dp = new DeviceProfile();
