@@ -52,8 +52,9 @@ namespace welnerex.Util
 			{			
 				_telco = "SMP";			
 			}
-			else
+			else if (_telco == string.Empty)
 			{
+				// A carrier read from TAPI is kept; SMP stands in only when none was read.
 				_telco = "SMP";
 			}
 			// The carrier code is sent as the fixed 3-character TEL_ID field of Fep453O, so it is
@@ -131,6 +132,7 @@ namespace welnerex.Util
 				out m_dwTAPIVersion, out ExtensionID);
 			if (res != 0)
 			{
+				NativeTAPI.lineShutdown(m_hLineApp);
 				return;
 			}
 
@@ -140,6 +142,7 @@ namespace welnerex.Util
 			res = NativeTAPI.lineOpen(m_hLineApp, 0, out hLine, m_dwTAPIVersion, 0, IntPtr.Zero, 0x00000002/*LINECALLPRIVILEGE_OWNER*/, 0x00000004/*LINEMEDIAMODE_INTERACTIVEVOICE*/, IntPtr.Zero);
 			if (res != 0)
 			{
+				NativeTAPI.lineShutdown(m_hLineApp);
 				return;
 			}
 
@@ -172,6 +175,8 @@ namespace welnerex.Util
 				res = NativeTAPI.lineGetGeneralInfo(hLine, bytes);
 				if (res != 0)
 				{
+					NativeTAPI.lineClose(hLine);
+					NativeTAPI.lineShutdown(m_hLineApp);
 					return;
 				}
 
@@ -188,8 +193,8 @@ namespace welnerex.Util
 			if (manufactureSize > 0 && manufactureOffset > 0)
 			{
 				_manufacture = Encoding.Unicode.GetString(bytes, manufactureOffset, manufactureSize);
-				// The text is cut at its first NUL, and it must contain one or Substring throws.
-				_manufacture = _manufacture.Substring(0, _manufacture.IndexOf("\0"));
+				// The text is cut at its first NUL, if the size given counts one.
+				_manufacture = _manufacture.Split('\0')[0];
 			}
 
 			int modelSize = BitConverter.ToInt32(bytes, 20);
@@ -200,7 +205,7 @@ namespace welnerex.Util
 			if (revisionSize > 0 && revisionOffset > 0)
 			{
 				_revision = Encoding.Unicode.GetString(bytes, revisionOffset, revisionSize);
-				_revision = _revision.Substring(0, _revision.IndexOf("\0"));
+				_revision = _revision.Split('\0')[0];
 				_telco = "LGT";
 			}
 
@@ -209,7 +214,7 @@ namespace welnerex.Util
 			if (serialNumberSize > 0 && serialNumberOffset > 0)
 			{
 				_serialNumber = Encoding.Unicode.GetString(bytes, serialNumberOffset, serialNumberSize);
-				_serialNumber = _serialNumber.Substring(0, _serialNumber.IndexOf("\0"));
+				_serialNumber = _serialNumber.Split('\0')[0];
 			}
 
 			int subscriberNumberSize = BitConverter.ToInt32(bytes, 44);
@@ -217,7 +222,7 @@ namespace welnerex.Util
 			if (subscriberNumberSize > 0 && subscriberNumberOffset > 0)
 			{
 				_subscriberID = Encoding.Unicode.GetString(bytes, subscriberNumberOffset, subscriberNumberSize);
-				_subscriberID = _subscriberID.Substring(0, _subscriberID.IndexOf("\0"));
+				_subscriberID = _subscriberID.Split('\0')[0];
 			}
 
 			// LINEADDRESSCAPS declares only its first six ints, so the first request is 24 bytes
@@ -239,6 +244,8 @@ namespace welnerex.Util
 				res = NativeTAPI.lineGetAddressCaps(m_hLineApp, 0, 0, m_dwTAPIVersion, 0, bytes);
 				if (res != 0)
 				{
+					NativeTAPI.lineClose(hLine);
+					NativeTAPI.lineShutdown(m_hLineApp);
 					return;
 				}
 
@@ -255,7 +262,7 @@ namespace welnerex.Util
 			if (AddressSize > 0 && AddressOffset > 0)
 			{
 				_phoneNumber = Encoding.Unicode.GetString(bytes, AddressOffset, AddressSize);
-				_phoneNumber = _phoneNumber.Substring(0, _phoneNumber.IndexOf("\0"));
+				_phoneNumber = _phoneNumber.Split('\0')[0];
 				// A number in "+82" form is turned into "0" form. For example, "+82" followed by
 				// ten digits becomes "0" followed by the same ten digits, 11 characters in all.
 				if (_phoneNumber.StartsWith("+82"))

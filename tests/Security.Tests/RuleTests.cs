@@ -177,6 +177,7 @@ namespace Security.Tests
                 Assert.Equal(new[] { "MODEL-7", "Maker", "R2", "35123", "45123", "01099998888", "LGT" },
                     new[] { dp.Model, dp.Manufacture, dp.Revision, dp.SerialNumber, dp.SubscriberID, dp.PhoneNumber, dp.Telco });
                 Assert.True(dp.IsProfileOK());
+                Assert.Equal("LGT", dp.Telco);
 
                 setenv("DEVICE_PHONE", "+82111234567", 1);
                 byte[] request = new Fep402O().GetBytes();
