@@ -9,7 +9,7 @@ namespace welnerex
         private static void Main()
         {
             bool createNew = true;
-            using (new System.Threading.Mutex(createNew))
+            using (new System.Threading.Mutex(true, typeof(Program).FullName, out createNew))
             {
                 if (createNew)
                 {
