@@ -570,6 +570,7 @@ namespace welnerex
 							menuNum = MenuNum.UserPassWordSetView;
 							mUserPassWordSetView.nIndex = 2;
 							mUserPassWordSetView.SetInit();
+							mUserPassWordSetView.Show();
 							HideMainPanel();
 							return;
 						}
@@ -980,6 +981,7 @@ namespace welnerex
 				}
 				else
 				{
+					RegOTP.Close();
 					return OTP_ISSUE_CREATED_N;
 				}
 
@@ -997,6 +999,7 @@ namespace welnerex
 						displayMsg.menuNum = 0;
 						displayMsg.SetMsg(msgTemp);
 						ShowHideMainPanel();
+						RegOTP.Close();
 						return OTP_ISSUE_CREATED_F;
 					}
 					else
@@ -1026,9 +1029,11 @@ namespace welnerex
 						displayMsg.menuNum = 0;
 						displayMsg.SetMsg(msgTemp);
 						ShowHideMainPanel();
+						RegOTP.Close();
 						return OTP_ISSUE_CREATED_F;
 					}
 				}
+				RegOTP.Close();
 			}
 			else
 			{
@@ -1104,6 +1109,7 @@ namespace welnerex
 				// 복호화 실패!
 				if(nCount <= 0)
 				{
+					RegOTP.Close();
 					return 1;
 				}			
 			
@@ -1123,6 +1129,7 @@ namespace welnerex
 				pinNumber = Encoding.Default.GetBytes(pinValue);
 				if( pinValue != tmp )
 				{
+					RegOTP.Close();
 					return 1;
 				}
 			
@@ -1151,6 +1158,7 @@ namespace welnerex
 					OtpCore.setTimeGap(timeGap);
 				}
 
+				RegOTP.Close();
 				DeviceProfile deviceProfile = new DeviceProfile();
 				if(deviceProfile.SerialNumber.Equals(pinValue))
 				{
@@ -1179,6 +1187,7 @@ namespace welnerex
 				{
 					nValue = Encoding.Default.GetString(tmpDataFileSecurity, 0, tmpDataFileSecurity.Length);
 				}
+				RegOTP.Close();
 			}
 			return nValue;
 		}
@@ -1197,6 +1206,7 @@ namespace welnerex
 				{
 					nValue = Encoding.Default.GetString(tmpVal, 0, OTP_ID_LEN);					
 				}
+				RegOTP.Close();
 			}
 			return nValue;
 		}
@@ -1215,6 +1225,7 @@ namespace welnerex
 				{
 					nValue = Encoding.Default.GetString(tmpVal, 0, OTP_SERIAL_NUMBER_LEN);					
 				}
+				RegOTP.Close();
 			}
 			return nValue;
 		}
@@ -1233,6 +1244,7 @@ namespace welnerex
 				{
 					nValue = Encoding.Default.GetString(tmpVal, 0, OTP_ISSUE_CREATED_LEN);					
 				}
+				RegOTP.Close();
 			}
 			return nValue;
 		}
@@ -1249,6 +1261,7 @@ namespace welnerex
 				ShowHideMainPanel();
 				sip.Enabled = false;
 				Application.Exit();
+				return;
 			}
 
 			string RegPath = RegRoot + "\\Setting";
