@@ -201,6 +201,7 @@ namespace welnerex
                         graphics.DrawImage(remainTimeImage, rectangleNum, rectangle16.X, rectangle16.Y, rectangle16.Width, rectangle16.Height, GraphicsUnit.Pixel, tab);
 
                     }
+                    tab.Dispose();
                 }
             }
             finally

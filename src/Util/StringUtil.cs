@@ -23,9 +23,10 @@ namespace welnerex.Util
             string timeString = "";
 
             int nHour, nMin, nSecond;
-            nHour = DateTime.Now.Hour;
-            nMin = DateTime.Now.Minute;
-            nSecond = DateTime.Now.Second;
+            DateTime now = DateTime.Now;
+            nHour = now.Hour;
+            nMin = now.Minute;
+            nSecond = now.Second;
             // Each part is padded to two digits, so 9:5:3 gives "09:05:03".
             timeString = ((nHour < 10) ? "0" + nHour.ToString() : nHour.ToString());
             timeString += ":" + ((nMin < 10) ? "0" + nMin.ToString() : nMin.ToString());
