@@ -975,7 +975,7 @@ namespace welnerex
 				/////////////////////////
 				byte[] tmpOTP = (byte[])RegOTP.GetValue(DATAFILE_NAME_OTP_1);
 
-				if (tmpOTP != null && tmpOTP [1] != 0 && tmpOTP [2] != 0 && tmpOTP [3] != 0)
+				if (tmpOTP != null && (tmpOTP [1] != 0 || tmpOTP [2] != 0 || tmpOTP [3] != 0))
 				{
 					bOTPIssued = OTP_ISSUE_CREATED_C;
 				}

@@ -209,6 +209,14 @@ namespace Security.Tests
             Assert.Equal("종료", f.Menu.MenuItems[1].Text);
 
             using (RegistryKey key = Setting())
+            {
+                byte[] sealedData = (byte[])key.GetValue(f.DATAFILE_NAME_OTP_1);
+                sealedData[2] = 0;
+                key.SetValue(f.DATAFILE_NAME_OTP_1, sealedData);
+            }
+            Assert.Equal(MainForm.MenuNum.UserPassWordSetView, Start().menuNum);
+
+            using (RegistryKey key = Setting())
                 key.SetValue(f.DATAFILE_NAME_OTP_2, new byte[84]);
             f = Start();
             Assert.Contains("데이터 파일 읽기에 실패", Msg(f));
