@@ -5,7 +5,7 @@ using System.Windows.Forms;
 namespace welnerex
 {
     /// <summary>
-    /// One page of the use history for period PeroidNo ("1" 7 days, "2" 15 days, "3" 30 days),
+    /// One page of the use history for period PeriodNo ("1" 7 days, "2" 15 days, "3" 30 days),
     /// asked from the server (453). The page buttons move curPageNo within 1..TotalPage.
     /// </summary>
     public class DetailUseHistory : UserControl
@@ -19,7 +19,7 @@ namespace welnerex
         private MainForm owner;
         private int totalPage = 1;
         public int curPageNo = 1;
-        public string PeroidNo = "1";
+        public string PeriodNo = "1";
 
         #region Component Designer generated code
         /// <summary>
@@ -113,7 +113,7 @@ namespace welnerex
         }
 
         /// <summary>
-        /// Asks for page curPageNo of period PeroidNo. No reply or a server error ends on
+        /// Asks for page curPageNo of period PeriodNo. No reply or a server error ends on
         /// DisplayMsg, leading back to UseHistory.
         /// </summary>
         public void DisplayUseHistory()
@@ -126,7 +126,7 @@ namespace welnerex
             fep453o.OtpId = owner.ReadDataFileOTPID().Replace(" ", "").Trim();
             fep453o.SharedKey = Encoding.Default.GetString(owner.userHash, 0, owner.userHash.Length);
             fep453o.PageNo = curPageNo;
-            fep453o.PeroidNo = PeroidNo;
+            fep453o.PeriodNo = PeriodNo;
             fep453o.Otp = Util.OtpCore.GetPassword(owner.oidValue, owner.seedValue, owner.seedValue.Length).ToString();
             byte[] tmp = fep453o.GetBytes();
             tmp = Net.FepIO.SendReceive(tmp, 0, tmp.Length);

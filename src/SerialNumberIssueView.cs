@@ -29,7 +29,7 @@ namespace welnerex
         /// The serial label shows exactly this text until a serial is issued. menuItemOk_Click
         /// treats any other text as issued.
         /// </summary>
-        public string TEXT_BOX_DEFAULT_MASSAGE = "미발급 상태입니다.";
+        public string TEXT_BOX_DEFAULT_MESSAGE = "미발급 상태입니다.";
 
         public SerialNumberIssueView(MainForm owner)
         {
@@ -45,18 +45,18 @@ namespace welnerex
                 // label2 takes no space unless bPassChecked is true when the constructor runs.
                 this.label2.Height = 0;
             }
-            this.label_SerialNumber.Text = this.TEXT_BOX_DEFAULT_MASSAGE;
+            this.label_SerialNumber.Text = this.TEXT_BOX_DEFAULT_MESSAGE;
         }
 
         public void SetInit()
         {
-            this.label_SerialNumber.Text = this.TEXT_BOX_DEFAULT_MASSAGE;
+            this.label_SerialNumber.Text = this.TEXT_BOX_DEFAULT_MESSAGE;
         }
 
         public void menuItemOk_Click(object sender, EventArgs e)
         {
             // This acts only once the label no longer shows the not-issued text.
-            if (!this.label_SerialNumber.Text.Equals(this.TEXT_BOX_DEFAULT_MASSAGE))
+            if (!this.label_SerialNumber.Text.Equals(this.TEXT_BOX_DEFAULT_MESSAGE))
             {
                 // The issue state moves from C, written when the server reply arrived, to S once
                 // the user confirms. It is saved before the prompt appears.

@@ -261,7 +261,7 @@ namespace welnerex
                 // call. Each period button restarts at page 1.
                 this.owner.detailUseHistory.curPageNo = 1;
                 // pictureBox3 selects period "3".
-                this.owner.detailUseHistory.PeroidNo = "3";
+                this.owner.detailUseHistory.PeriodNo = "3";
                 this.owner.detailUseHistory.DisplayUseHistory();
                 Cursor.Current = Cursors.Default;
             }
@@ -308,7 +308,7 @@ namespace welnerex
                 this.owner.ShowHideMainPanel();
                 this.owner.detailUseHistory.curPageNo = 1;
                 // pictureBox5 selects period "2".
-                this.owner.detailUseHistory.PeroidNo = "2";
+                this.owner.detailUseHistory.PeriodNo = "2";
                 this.owner.detailUseHistory.DisplayUseHistory();
                 Cursor.Current = Cursors.Default;
             }
@@ -355,7 +355,7 @@ namespace welnerex
                 this.owner.ShowHideMainPanel();
                 this.owner.detailUseHistory.curPageNo = 1;
                 // pictureBox6 selects period "1".
-                this.owner.detailUseHistory.PeroidNo = "1";
+                this.owner.detailUseHistory.PeriodNo = "1";
                 this.owner.detailUseHistory.DisplayUseHistory();
                 Cursor.Current = Cursors.Default;
             }

@@ -106,7 +106,7 @@ namespace welnerex.Net
 			set { _pageNo = value; }
 		}
 
-		public string PeroidNo
+		public string PeriodNo
 		{
 			get { return _periodNo; }
 			set { _periodNo = value; }

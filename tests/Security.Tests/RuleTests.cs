@@ -291,7 +291,7 @@ namespace Security.Tests
                 Assert.Contains("서버에 연결할 수 없습니다", Msg(f));
                 Menu(f, "확인");
                 Menu(f, "메뉴>1. 이용내역 조회");
-                f.detailUseHistory.PeroidNo = "1";
+                f.detailUseHistory.PeriodNo = "1";
                 f.detailUseHistory.DisplayUseHistory();
                 Assert.Contains("서버에 연결할 수 없습니다", Msg(f));
                 Menu(f, "확인");
