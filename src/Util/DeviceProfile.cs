@@ -110,7 +110,7 @@ namespace welnerex.Util
 			// needed.
 			lineinitializeexparams.dwOptions = 0x00000002/*LINEINITIALIZEEXOPTION_USEHIDDENWINDOW*/;
 			lineinitializeexparams.hEvent = IntPtr.Zero;
-			lineinitializeexparams.hCompletioinPort = IntPtr.Zero;
+			lineinitializeexparams.hCompletionPort = IntPtr.Zero;
 
 			int res = NativeTAPI.lineInitializeEx(out m_hLineApp, IntPtr.Zero, IntPtr.Zero, null,
 					out m_iNumDevs, ref m_dwAPIVersion, ref lineinitializeexparams);
@@ -127,7 +127,7 @@ namespace welnerex.Util
 			int dwAPIHighVersion = 0x00020000/*TAPIVERSION2_0*/;
 
 			LINEEXTENSIONID ExtensionID;
-			// Negociated the TAPI version
+			// Negotiate the TAPI version
 			res = NativeTAPI.lineNegotiateAPIVersion(m_hLineApp, 0, dwAPILowVersion, dwAPIHighVersion,
 				out m_dwTAPIVersion, out ExtensionID);
 			if (res != 0)
@@ -153,7 +153,7 @@ namespace welnerex.Util
 			// The first request is sized to the fixed part only, 13 ints = 52 bytes. The strings
 			// follow that part, so dwNeededSize normally comes back larger and the loop below
 			// retries.
-			nSize = Marshal.SizeOf(new LINEGENERALIINFO());
+			nSize = Marshal.SizeOf(new LINEGENERALINFO());
 
 			bytes = new byte[nSize];
 
@@ -185,7 +185,7 @@ namespace welnerex.Util
 				nUsedSize = BitConverter.ToInt32(bytes, 8);
 			}
 
-			// The size/offset pairs at bytes 12 to 48 follow the field order of LINEGENERALIINFO.
+			// The size/offset pairs at bytes 12 to 48 follow the field order of LINEGENERALINFO.
 			// Offsets count from the buffer start, and sizes are in bytes. A zero size or offset
 			// means the item is absent, and the empty default is kept.
 			int manufactureSize = BitConverter.ToInt32(bytes, 12);
@@ -379,7 +379,7 @@ namespace welnerex.Util
 			/// for subsequent use. This function must be called before any other
 			/// TAPI functions. lineInitializeEx is new to TAPI version 2.0.
 			/// </summary>
-			/// <param name="lpm_hLineApp">Pointer to an HLINEAPP handle. The handle is initialized upon successful return of the function</param>
+			/// <param name="lphLineApp">Pointer to an HLINEAPP handle. The handle is initialized upon successful return of the function</param>
 			/// <param name="hInstance">Handle to the instance of the application or DLL</param>
 			/// <param name="lpfnCallback">Pointer to Notification callback function. lpfnCallback is ignored.</param>
 			/// <param name="lpszFriendlyAppname">An optional pointer to a application name string</param>
@@ -389,7 +389,7 @@ namespace welnerex.Util
 			/// <returns>0 Success, Negative Value Error occured</returns>
 			///			
 			[DllImport("coredll", EntryPoint = "lineInitializeEx")]
-			public static extern int lineInitializeEx(out IntPtr lpm_hLineApp, IntPtr hInstance,
+			public static extern int lineInitializeEx(out IntPtr lphLineApp, IntPtr hInstance,
 			IntPtr lpfnCallback, string lpszFriendlyAppname,
 			out int lpdwNumDevs, ref int lpdwAPIVersion,
 			ref LINEINITIALIZEEXPARAMS lpLineInitializeExParams);
@@ -404,7 +404,7 @@ namespace welnerex.Util
 			/// negotiated version (e.g. faxmodem).  In this case dwAPIVersion must be zero,
 			/// the line device opened in raw data mode and lineMakeCall must be used with
 			/// dwMediaMode == 0.</summary>
-			/// <param name="m_hLineApp">Handle to the application's usage of TAPILINE.</param>
+			/// <param name="hLineApp">Handle to the application's usage of TAPILINE.</param>
 			/// <param name="dwDeviceID">Specifies the line device to be opened.</param>
 			/// <param name="lphLine">Pointer to an HLINE handle. The handle is filled upon
 			/// successful return of the function</param>
@@ -414,7 +414,7 @@ namespace welnerex.Util
 			/// <param name="dwPrivileges">An application should always set the LINECALLPRIVILEGE_OWNER bit for lineOpen.
 			/// This is the only value required in TAPI 2.0.</param>
 			[DllImport("coredll", EntryPoint = "lineOpen")]
-			public static extern int lineOpen(IntPtr m_hLineApp, int dwDeviceID,
+			public static extern int lineOpen(IntPtr hLineApp, int dwDeviceID,
 			out IntPtr lphLine, int dwAPIVersion,
 			int dwExtVersion, IntPtr dwCallbackInstance,
 			int dwPrivileges, int dwMediaModes, IntPtr lpCallParams);
@@ -424,15 +424,15 @@ namespace welnerex.Util
 			/// application and TAPI. It also negotiates extensions to the specified API
 			/// version.
 			/// </summary>
-			/// <param name="m_hLineApp">Handle to the application's usage of TAPILINE.</param>
+			/// <param name="hLineApp">Handle to the application's usage of TAPILINE.</param>
 			/// <param name="dwDeviceID">Specifies the line device to be queried</param>
 			/// <param name="dwAPILowVersion">Lowest API version number under which the application is able to operate</param>
-			/// <param name="dwAPIhighVersion">Highest API version number under which the application is able to operate</param>
+			/// <param name="dwAPIHighVersion">Highest API version number under which the application is able to operate</param>
 			/// <param name="lpdwAPIVersion">Pointer to a DWORD location to contain the agreed API version number upon successful return of the function.</param>
-			/// <param name="lpExtenstionID">Pointer to a location to contain the extension ID of the extension service provider negotiated by the device upon successful return of the function. The returned information is only valid if the negotiated API version number is greater than or equal to TAPI_VERTION_2_0</param>
+			/// <param name="lpExtensionID">Pointer to a location to contain the extension ID of the extension service provider negotiated by the device upon successful return of the function. The returned information is only valid if the negotiated API version number is greater than or equal to TAPI_VERTION_2_0</param>
 			[DllImport("coredll", EntryPoint = "lineNegotiateAPIVersion")]
-			public static extern int lineNegotiateAPIVersion(IntPtr m_hLineApp, int dwDeviceID,
-			int dwAPILowVersion, int dwAPIhighVersion, out int lpdwAPIVersion, out LINEEXTENSIONID lpExtenstionID);
+			public static extern int lineNegotiateAPIVersion(IntPtr hLineApp, int dwDeviceID,
+			int dwAPILowVersion, int dwAPIHighVersion, out int lpdwAPIVersion, out LINEEXTENSIONID lpExtensionID);
 
 			/// <summary>
 			/// The lineShutdown function shuts down the application's usage of TAPI.
@@ -440,10 +440,10 @@ namespace welnerex.Util
 			/// lines, it marks them closed but does not actually close them, since the service
 			/// provider has control over that.
 			/// </summary>
-			/// <param name="m_hLineApp">Handle to the application's usage of TAPILINE.</param>
+			/// <param name="hLineApp">Handle to the application's usage of TAPILINE.</param>
 			/// <returns>0 Success, negative Error</returns>
 			[DllImport("coredll", EntryPoint = "lineShutdown")]
-			public static extern int lineShutdown(IntPtr m_hLineApp);
+			public static extern int lineShutdown(IntPtr hLineApp);
 
 
 			/// <summary>
@@ -481,7 +481,7 @@ namespace welnerex.Util
 		{
 			public int dwDialPause;
 			public int dwDialSpeed;
-			public int dDigitDuration;
+			public int dwDigitDuration;
 			public int dwWaitForDialtone;
 		}
 
@@ -558,7 +558,7 @@ namespace welnerex.Util
 		/// Thirteen ints, 52 bytes. The field order fixes the byte offsets GetDeviceProfile reads,
 		/// from manufacturer at 12/16 to subscriber number at 44/48.
 		/// </summary>
-		struct LINEGENERALIINFO
+		struct LINEGENERALINFO
 		{
 			public int dwTotalSize;
 			public int dwNeededSize;
@@ -568,10 +568,10 @@ namespace welnerex.Util
 			// terminated. You must check for the associated size returned
 			// in conjunction with this offset to determine the end of text.
 
-			public int dwmanufacturerSize;
-			public int dwmanufacturerOffset;
+			public int dwManufacturerSize;
+			public int dwManufacturerOffset;
 			public int dwModelSize;
-			public int dwmodelOffset;
+			public int dwModelOffset;
 			public int dwRevisionSize;
 			public int dwRevisionOffset;
 			public int dwSerialNumberSize;
@@ -594,8 +594,8 @@ namespace welnerex.Util
 			public uint dwOptions;
 
 			public IntPtr hEvent;
-			public IntPtr hCompletioinPort;
-			public uint dwcompletionKey;
+			public IntPtr hCompletionPort;
+			public uint dwCompletionKey;
 		};
 		#endregion
 	}
