@@ -8,11 +8,11 @@ namespace welnerex.Net
 	/// </summary>
 	public class Fep451I : FepHeader
 	{
-		new public static int OTP_SERIAL_NUMBER = 0;
-		new public static int OTP_ID = 1;
-		new public static int OTP_KEY = 2;
-		new public static int USER_HASH =3;
-		new public static int ISSUE_INFO = 4;
+		public static int OTP_SERIAL_NUMBER = 0;
+		public static int OTP_ID = 1;
+		public static int OTP_KEY = 2;
+		public static int USER_HASH =3;
+		public static int ISSUE_INFO = 4;
 		/// <summary>
 		/// Offsets come out as 0, 20, 31, 71, 135, so SIZE is 215.
 		/// </summary>

@@ -9,7 +9,7 @@ namespace welnerex.Net
 	/// </summary>
 	public class Fep452I : FepHeader
 	{
-		new public static int OTP = 0;
+		public static int OTP = 0;
 		new public static int[] FIELD_LENGTH = new int[] {8};
 		new public static int[] FIELD_OFFSET = new int[FIELD_LENGTH.Length];
 		new public static int SIZE = 0;

@@ -10,13 +10,13 @@ namespace welnerex.Net
 	/// </summary>
 	public class Fep452O : FepHeader
 	{
-		new public static int TEL_ID = 0;
-		new public static int OTP_ID = 1;
-		new public static int HSET_MODEL =2;
-		new public static int HSET_ID = 3;
-		new public static int VER1 = 4;
-		new public static int VER2 = 5;
-		new public static int OTP = 6;
+		public static int TEL_ID = 0;
+		public static int OTP_ID = 1;
+		public static int HSET_MODEL =2;
+		public static int HSET_ID = 3;
+		public static int VER1 = 4;
+		public static int VER2 = 5;
+		public static int OTP = 6;
 		/// <summary>
 		/// Offsets come out as 0, 3, 14, 30, 34, 38, 42, so SIZE is 50.
 		/// </summary>
