@@ -1341,8 +1341,7 @@ namespace welnerex
 					data[1 + i] = serviceName[i];
 				}
 			}
-			byte[] tmp = new byte[4];
-			tmp = BitConverter.GetBytes(timeGap);
+			byte[] tmp = BitConverter.GetBytes(timeGap);
 			for(int i=0;i<4;i++)
 			{
 				data[i + 81] = tmp[i];

@@ -150,8 +150,7 @@ namespace welnerex
         {
             byte[] bytes = Encoding.Default.GetBytes(_sharedKey);
             int hCtx = SHA2.CreateSHA2();
-            IntPtr ptr = IntPtr.Zero;
-            ptr = SHA2.SHA2_DigestToHexString(hCtx, bytes, bytes.Length);
+            IntPtr ptr = SHA2.SHA2_DigestToHexString(hCtx, bytes, bytes.Length);
             string str2 = Marshal.PtrToStringBSTR(ptr);
             SHA2.DestroySHA2(hCtx);
             return str2;

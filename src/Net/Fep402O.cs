@@ -198,18 +198,16 @@ namespace welnerex.Net
 			int hexKeyLen = 32;
 			int len = hexKeyLen + FIELD_LENGTH[OTP];
 			MemoryStream os = new MemoryStream(len);
-			byte[] tempKey = new byte[len];
-			byte[] tempCipheryKey = null;
 			os.Write(StringUtil.HexToBytes(_sharedKey), 0, hexKeyLen);
 			os.Write(System.Text.Encoding.Default.GetBytes(tempOtp), 0, FIELD_LENGTH[OTP]);
-			tempKey = os.ToArray();
-            int sha1Obj = SHA1.CreateSHA1();
-            SHA1.SHA1_Init(sha1Obj);
-            SHA1.SHA1_Update(sha1Obj, tempKey, tempKey.Length);
-			tempCipheryKey = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
-            SHA1.SHA1_DoFinal(sha1Obj, tempCipheryKey);
-            SHA1.DestroySHA1(sha1Obj);
-			_cipherKey = tempCipheryKey;
+			byte[] tempKey = os.ToArray();
+            int hashHandle = SHA1.CreateSHA1();
+            SHA1.SHA1_Init(hashHandle);
+            SHA1.SHA1_Update(hashHandle, tempKey, tempKey.Length);
+			byte[] tempCipherKey = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
+            SHA1.SHA1_DoFinal(hashHandle, tempCipherKey);
+            SHA1.DestroySHA1(hashHandle);
+			_cipherKey = tempCipherKey;
 		}
 	}
 }

@@ -13,17 +13,12 @@ namespace welnerex.Net
 
 		public byte[] GetBytes()
 		{
-			MemoryStream output;
-			MemoryStream sharedKeyStream;
-			sharedKeyStream = new MemoryStream(FepHeader.SIZE);
-			byte[] tmp;
-
 			// This capacity is only a starting size. ToArray returns just the bytes written.
-			output = new MemoryStream(FepHeader.SIZE + 
+			MemoryStream output = new MemoryStream(FepHeader.SIZE + 
 				(_sharedKey == null || _sharedKey == String.Empty? 
 				SEED.EncryptLength(FepHeader.SIZE) : FepHeader.SIZE));
 
-			tmp = base.GetBytes();
+			byte[] tmp = base.GetBytes();
 
 			output.Write(tmp, 0, tmp.Length);
 

@@ -172,27 +172,25 @@ namespace welnerex.Net
 			otpStr = otpStr.PadRight(FIELD_LENGTH[OTP]);
 
 			int seedKeyLen = 32;
-			int keyLen = seedKeyLen + 8;
+			int keyLen = seedKeyLen + FIELD_LENGTH[OTP];
 			
             MemoryStream bos = new MemoryStream(keyLen);
-            byte[] key = new byte[keyLen];
-			byte[] rskey = null;
 
             // The hex shared key must decode to at least 32 bytes, or Write throws.
             bos.Write(StringUtil.HexToBytes(_sharedKey), 0, seedKeyLen);
             bos.Write(Encoding.Default.GetBytes(otpStr), 0, FIELD_LENGTH[OTP]);
-            key = bos.ToArray();
+            byte[] key = bos.ToArray();
 
             Int32 hashHandle = SHA1.CreateSHA1();
             SHA1.SHA1_Init(hashHandle);
             SHA1.SHA1_Update(hashHandle, key, key.Length);
 
-			rskey = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
-            SHA1.SHA1_DoFinal(hashHandle, rskey);
+			byte[] cipherKey = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
+            SHA1.SHA1_DoFinal(hashHandle, cipherKey);
 
             // The native hash handle is released before the digest is stored as CipherKey.
             SHA1.DestroySHA1(hashHandle);
-			_cipherKey = rskey;
+			_cipherKey = cipherKey;
 		}		
 	}
 }

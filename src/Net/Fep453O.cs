@@ -200,24 +200,22 @@ namespace welnerex.Net
 			str = str.PadRight(FIELD_LENGTH[OTP], ' ');
 
 			int sharedKeyLen = 32;
-			int len = sharedKeyLen + 8;
+			int len = sharedKeyLen + FIELD_LENGTH[OTP];
 			MemoryStream ms = new MemoryStream(len);
-			byte[] buffer = new byte[len];
-			byte[] hash = null;
 	
 			// The shared key must decode to at least 32 bytes, or Write throws. Any bytes beyond
 			// 32 are ignored.
 			ms.Write(StringUtil.HexToBytes(_sharedKey), 0, sharedKeyLen);
 			ms.Write(Encoding.Default.GetBytes(str), 0, FIELD_LENGTH[OTP]);
-			buffer = ms.ToArray();
+			byte[] buffer = ms.ToArray();
 
 			// The native hash handle is created and destroyed within this call.
-			int shaPtr = SHA1.CreateSHA1();
-			SHA1.SHA1_Init(shaPtr);
-			SHA1.SHA1_Update(shaPtr, buffer, buffer.Length);
-			hash = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
-			SHA1.SHA1_DoFinal(shaPtr, hash);
-			SHA1.DestroySHA1(shaPtr);
+			int hashHandle = SHA1.CreateSHA1();
+			SHA1.SHA1_Init(hashHandle);
+			SHA1.SHA1_Update(hashHandle, buffer, buffer.Length);
+			byte[] hash = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
+			SHA1.SHA1_DoFinal(hashHandle, hash);
+			SHA1.DestroySHA1(hashHandle);
 
 			_cipherKey = hash;
 		}

@@ -166,21 +166,17 @@ namespace welnerex.Net
             int length = 32;
 
             MemoryStream ms = new MemoryStream(length);
-            byte[] tBuf = new byte[length];
-
-            byte[] cipherKey = null;
-
             ms.Write(StringUtil.HexToBytes(_sharedKey), 0, length);
             ms.Write(Encoding.Default.GetBytes(sOtp), 0, FIELD_LENGTH[OTP]);
 
-            tBuf = ms.ToArray();
-            int n = SHA1.CreateSHA1();
-            SHA1.SHA1_Init(n);
-            SHA1.SHA1_Update(n, tBuf, tBuf.Length);
-            cipherKey = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
-            SHA1.SHA1_DoFinal(n, cipherKey);
+            byte[] tBuf = ms.ToArray();
+            int hashHandle = SHA1.CreateSHA1();
+            SHA1.SHA1_Init(hashHandle);
+            SHA1.SHA1_Update(hashHandle, tBuf, tBuf.Length);
+            byte[] cipherKey = new byte[SHA1.SHA1_GET_DIGEST_LEN()];
+            SHA1.SHA1_DoFinal(hashHandle, cipherKey);
             // This releases the SHA1 handle created above.
-            SHA1.DestroySHA1(n);
+            SHA1.DestroySHA1(hashHandle);
 
             _cipherKey = cipherKey;
         }

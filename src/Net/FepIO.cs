@@ -17,12 +17,10 @@ namespace welnerex.Net
 		public static byte[] SendReceive(byte[] send, int off, int len)
 		{
 			byte[] scode;
-			byte[] lengthBuf = { 0, 0, 0, 0, 0 };
 			byte[] result = null;
 			byte[] buffer = null;
 
-			byte[] length;
-			length = lengthBuf;
+			byte[] length = { 0, 0, 0, 0, 0 };
 			scode = new byte[FepHeader.SCODE_LENGTH];
 			Socket dl = null;
 			IPEndPoint ep = null;

@@ -44,8 +44,7 @@ namespace welnerex.Util
 		{
 			if (_phoneNumber == string.Empty)
 			{
-				IntPtr ptr = IntPtr.Zero;
-				ptr = Phone.GetPhoneNumber();
+				IntPtr ptr = Phone.GetPhoneNumber();
 				_phoneNumber = Marshal.PtrToStringBSTR(ptr);
 			}
 			if (_phoneNumber == string.Empty)

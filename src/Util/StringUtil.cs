@@ -106,7 +106,7 @@ namespace welnerex.Util
 
         public static int STRCMP( byte[] szSrc1, int nLoc1, byte[] szSrc2, int nLoc2)
         {
-	        int max = 0, min = 0, i;
+	        int min = 0, i;
             int n1 = STRLEN(szSrc1 , nLoc1), n2 = STRLEN(szSrc2 ,nLoc2);
 	
 	        min = Math.Min(n1, n2);
