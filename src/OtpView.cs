@@ -78,74 +78,74 @@ namespace welnerex
 
         private void DrawOtpNumber(int otpNumber, bool otpDraw)
         {
-            int xh, xo16, time, heightTime, heightView, w, x, y;
+            int otpLeft, secondsLeft, glyphWidth, digitWidth, digitHeight, secondsWidth, digit, place;
             int remainTimeLeft = otpTimer_Timeout;
             int topOtpNumber = 250;
             Rectangle rectangleNum;
-            Rectangle rectangle16;
-            Rectangle rectangle16Time;
-            Rectangle rectangleTimebox16;
-            int this_offset = 22;
+            Rectangle rectangleGlyph;
+            Rectangle rectangleTimeBox;
+            Rectangle rectangleTimeBoxImage;
+            int unitsOffset = 22;
 
-            xh = 45;
-            heightTime = otpNumberImage.Width / 10;
-            heightView = otpNumberImage.Height;
+            otpLeft = 45;
+            digitWidth = otpNumberImage.Width / 10;
+            digitHeight = otpNumberImage.Height;
 
-            rectangleTimebox16 = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
-            rectangle16Time = new Rectangle(91, 496, timeBoxImage.Width, timeBoxImage.Height);
+            rectangleTimeBoxImage = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
+            rectangleTimeBox = new Rectangle(91, 496, timeBoxImage.Width, timeBoxImage.Height);
 
-            xo16 = 280;
-            w = remainTimeImage.Width / 10;
+            secondsLeft = 280;
+            secondsWidth = remainTimeImage.Width / 10;
 
             // Only these exact sizes get their own positions. Any other size keeps the defaults
             // set above.
             if ((width == 240 && height == 320) || (width == 240 && height == 400))
             {
-                xh = 14;
-                heightTime = 30;
-                heightView = 90;
+                otpLeft = 14;
+                digitWidth = 30;
+                digitHeight = 90;
                 topOtpNumber = 100;
-                rectangleTimebox16 = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
-                rectangle16Time = new Rectangle(49, 216, 148, 38);
-                xo16 = 140;
-                w = 10;
-                this_offset = 12;
+                rectangleTimeBoxImage = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
+                rectangleTimeBox = new Rectangle(49, 216, 148, 38);
+                secondsLeft = 140;
+                secondsWidth = 10;
+                unitsOffset = 12;
             }
             else if (width == 240 && height == 240)
             {
-                xh = 14;
-                heightTime = 30;
-                heightView = 90;
+                otpLeft = 14;
+                digitWidth = 30;
+                digitHeight = 90;
                 topOtpNumber = 75;
-                rectangleTimebox16 = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
-                rectangle16Time = new Rectangle(49, 146, 148, 38);
-                xo16 = 140;
-                w = 10;
-                this_offset = 12;
+                rectangleTimeBoxImage = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
+                rectangleTimeBox = new Rectangle(49, 146, 148, 38);
+                secondsLeft = 140;
+                secondsWidth = 10;
+                unitsOffset = 12;
             }
             else if (width == 320 && height == 320)
             {
-                xh = 54;
-                heightTime = 30;
-                heightView = 90;
+                otpLeft = 54;
+                digitWidth = 30;
+                digitHeight = 90;
                 topOtpNumber = 110;
-                rectangleTimebox16 = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
-                rectangle16Time = new Rectangle(91, 206, 148, 38);
-                xo16 = 180;
-                w = 10;
-                this_offset = 12;
+                rectangleTimeBoxImage = new Rectangle(0, 0, timeBoxImage.Width, timeBoxImage.Height);
+                rectangleTimeBox = new Rectangle(91, 206, 148, 38);
+                secondsLeft = 180;
+                secondsWidth = 10;
+                unitsOffset = 12;
             }
             else if (width == 480 && height == 480)
             {
                 topOtpNumber = 145;
-                rectangle16Time = new Rectangle(91, 290, timeBoxImage.Width, timeBoxImage.Height);
-                xo16 = 280;
+                rectangleTimeBox = new Rectangle(91, 290, timeBoxImage.Width, timeBoxImage.Height);
+                secondsLeft = 280;
             }
             else if (width == 480 && height == 640)
             {
                 topOtpNumber = 220;
-                rectangle16Time = new Rectangle(91, 460, timeBoxImage.Width, timeBoxImage.Height);
-                xo16 = 280;
+                rectangleTimeBox = new Rectangle(91, 460, timeBoxImage.Width, timeBoxImage.Height);
+                secondsLeft = 280;
             }
             
             // This draws straight onto the control outside the paint clip. The graphics object is
@@ -155,53 +155,53 @@ namespace welnerex
             {
                 if (otpDraw)
                 {
-                    time = otpNumberImage.Width / 10;
+                    glyphWidth = otpNumberImage.Width / 10;
                     // Seven digits are drawn from the most significant down, so leading zeros
                     // show. Example: 0234567 gives 0, 2, 3, 4, 5, 6, 7.
                     for (int i = 6; i >= 0; i--)
                     {
-                        y = (int)Math.Pow(10, i);
-                        x = otpNumber / y;
-                        otpNumber -= x * y;
+                        place = (int)Math.Pow(10, i);
+                        digit = otpNumber / place;
+                        otpNumber -= digit * place;
 
-                        rectangleNum = new Rectangle(xh + ((6 - i) * heightTime), topOtpNumber, heightTime, heightView);
+                        rectangleNum = new Rectangle(otpLeft + ((6 - i) * digitWidth), topOtpNumber, digitWidth, digitHeight);
 			// The digit image is a strip of ten glyphs side by side. The source x is the digit
 			// times the glyph width, so any digit above 9 would read past the strip.
-			rectangle16 = new Rectangle(x * time, 0, time, otpNumberImage.Height);
-                        graphics.DrawImage(otpNumberImage, rectangleNum, rectangle16, GraphicsUnit.Pixel);
+			rectangleGlyph = new Rectangle(digit * glyphWidth, 0, glyphWidth, otpNumberImage.Height);
+                        graphics.DrawImage(otpNumberImage, rectangleNum, rectangleGlyph, GraphicsUnit.Pixel);
                     }
 
                     // The box is drawn before the seconds digits so the digits land on top of it.
-                    graphics.DrawImage(timeBoxImage, rectangle16Time, rectangleTimebox16, GraphicsUnit.Pixel); 
+                    graphics.DrawImage(timeBoxImage, rectangleTimeBox, rectangleTimeBoxImage, GraphicsUnit.Pixel); 
 
                     // Magenta pixels in the seconds glyphs are keyed out so the time box behind
                     // them shows through.
-                    ImageAttributes tab = new ImageAttributes();
-                    Color makeColor = Color.FromArgb(255, 0, 255);
-                    Color makeColorMax = Color.FromArgb(255, 0, 255);
-                    tab.SetColorKey(makeColor, makeColorMax);
-                    time = remainTimeImage.Width / 10;
+                    ImageAttributes imageAttributes = new ImageAttributes();
+                    Color keyColorLow = Color.FromArgb(255, 0, 255);
+                    Color keyColorHigh = Color.FromArgb(255, 0, 255);
+                    imageAttributes.SetColorKey(keyColorLow, keyColorHigh);
+                    glyphWidth = remainTimeImage.Width / 10;
                     // The countdown has two places and must stay between 0 and 99. Example: 30
                     // draws 3 then 0.
                     for (int i = 1; i >= 0; i--)
                     {
-                        y = (int)Math.Pow(10, i);
-                        x = remainTimeLeft / y;
-                        remainTimeLeft -= x * y;
+                        place = (int)Math.Pow(10, i);
+                        digit = remainTimeLeft / place;
+                        remainTimeLeft -= digit * place;
    
                         if (i == 0) 
                         {
-                            // Only the units digit is shifted right. xo16 is local, so the shift
+                            // Only the units digit is shifted right. secondsLeft is local, so the shift
                             // never builds up across redraws.
-                            xo16 += this_offset;
+                            secondsLeft += unitsOffset;
                         }
-                        rectangleNum = new Rectangle(xo16, rectangle16Time.Top, w, rectangle16Time.Height);
-                        rectangle16 = new Rectangle(x * time, 0, time, remainTimeImage.Height);
+                        rectangleNum = new Rectangle(secondsLeft, rectangleTimeBox.Top, secondsWidth, rectangleTimeBox.Height);
+                        rectangleGlyph = new Rectangle(digit * glyphWidth, 0, glyphWidth, remainTimeImage.Height);
                         
-                        graphics.DrawImage(remainTimeImage, rectangleNum, rectangle16.X, rectangle16.Y, rectangle16.Width, rectangle16.Height, GraphicsUnit.Pixel, tab);
+                        graphics.DrawImage(remainTimeImage, rectangleNum, rectangleGlyph.X, rectangleGlyph.Y, rectangleGlyph.Width, rectangleGlyph.Height, GraphicsUnit.Pixel, imageAttributes);
 
                     }
-                    tab.Dispose();
+                    imageAttributes.Dispose();
                 }
             }
             finally
