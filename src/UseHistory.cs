@@ -59,8 +59,8 @@ namespace welnerex
                 this.pictureBox6.Top -= 12;
                 // The buttons are 169 x 32 here. On a 320-wide screen, Left = (320 - 169) / 2 =
                 // 75.
-                this.pictureBox6.Width = 0xa9;
-                this.pictureBox6.Height = 0x20;
+                this.pictureBox6.Width = 169;
+                this.pictureBox6.Height = 32;
                 this.pictureBox6.Left = (width - this.pictureBox6.Width) / 2;
                 this.pictureBox6.Image = Resources.img_btn_uh1_1;
                 this.pictureBox9.Top = this.pictureBox6.Top;
@@ -102,7 +102,7 @@ namespace welnerex
                 this.pictureBox6.Top -= 10;
                 // The buttons are 200 x 39, with 3-px gaps.
                 this.pictureBox6.Width = 200;
-                this.pictureBox6.Height = 0x27;
+                this.pictureBox6.Height = 39;
                 this.pictureBox6.Left = (width - this.pictureBox6.Width) / 2;
                 this.pictureBox6.Image = Resources.img_btn_uh1_1;
                 this.pictureBox9.Top = this.pictureBox6.Top;
@@ -147,7 +147,7 @@ namespace welnerex
                 this.pictureBox6.Top -= 10;
                 // The buttons are 300 x 58. On a 480-wide screen, Left = (480 - 300) / 2 = 90.
                 this.pictureBox6.Width = 300;
-                this.pictureBox6.Height = 0x3a;
+                this.pictureBox6.Height = 58;
                 this.pictureBox6.Left = (width - this.pictureBox6.Width) / 2;
                 this.pictureBox6.Image = Resources.img_btn_uh1_1;
                 this.pictureBox9.Top = this.pictureBox6.Top;
@@ -252,7 +252,7 @@ namespace welnerex
             this.pictureBox7.Hide();
             // A negative or oversized coordinate means the finger slid off the button before
             // release, and the press is dropped.
-            if (((this.isAvailable && (e.X >= 0)) && ((e.X <= this.pictureBox7.Width) && (e.Y >= 0))) && (e.Y <= height))
+            if (this.isAvailable && e.X >= 0 && e.X <= this.pictureBox7.Width && e.Y >= 0 && e.Y <= height)
             {
                 Cursor.Current = Cursors.WaitCursor;
                 this.owner.menuNum = MainForm.MenuNum.DetailUseHistory;
@@ -301,7 +301,7 @@ namespace welnerex
                 height = this.pictureBox8.Height;
             }
             this.pictureBox8.Hide();
-            if (((this.isAvailable && (e.X >= 0)) && ((e.X <= this.pictureBox8.Width) && (e.Y >= 0))) && (e.Y <= height))
+            if (this.isAvailable && e.X >= 0 && e.X <= this.pictureBox8.Width && e.Y >= 0 && e.Y <= height)
             {
                 Cursor.Current = Cursors.WaitCursor;
                 this.owner.menuNum = MainForm.MenuNum.DetailUseHistory;
@@ -348,7 +348,7 @@ namespace welnerex
                 height = this.pictureBox9.Height;
             }
             this.pictureBox9.Hide();
-            if (((this.isAvailable && (e.X >= 0)) && ((e.X <= this.pictureBox9.Width) && (e.Y >= 0))) && (e.Y <= height))
+            if (this.isAvailable && e.X >= 0 && e.X <= this.pictureBox9.Width && e.Y >= 0 && e.Y <= height)
             {
                 Cursor.Current = Cursors.WaitCursor;
                 this.owner.menuNum = MainForm.MenuNum.DetailUseHistory;
@@ -387,82 +387,82 @@ namespace welnerex
             this.pictureBox7 = new PictureBox();
             this.pictureBox8 = new PictureBox();
             this.pictureBox9 = new PictureBox();
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.label1.ForeColor = Color.White;
-            this.label1.Location = new Point(3, 0xf5);
+            this.label1.Location = new Point(3, 245);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0xed, 0x23);
+            this.label1.Size = new Size(237, 35);
             this.label1.Text = "최근 1개월 이후의 이용 내역은 www.token-service.example에서 조회하실 수 있습니다.";
             this.pictureBox1.Dock = DockStyle.Top;
             this.pictureBox1.Image = (Image) resources.GetObject("pictureBox1.Image");
             this.pictureBox1.Location = new Point(0, 0);
             this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new Size(0xf1, 0x27);
+            this.pictureBox1.Size = new Size(241, 39);
             this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox2.Image = (Image) resources.GetObject("pictureBox2.Image");
-            this.pictureBox2.Location = new Point(0, 0x27);
+            this.pictureBox2.Location = new Point(0, 39);
             this.pictureBox2.Name = "pictureBox2";
-            this.pictureBox2.Size = new Size(240, 0x18);
+            this.pictureBox2.Size = new Size(240, 24);
             this.pictureBox2.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox4.Dock = DockStyle.Bottom;
             this.pictureBox4.Image = (Image) resources.GetObject("pictureBox4.Image");
-            this.pictureBox4.Location = new Point(0, 0x121);
+            this.pictureBox4.Location = new Point(0, 289);
             this.pictureBox4.Name = "pictureBox4";
-            this.pictureBox4.Size = new Size(0xf1, 0x18);
+            this.pictureBox4.Size = new Size(241, 24);
             this.pictureBox4.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox3.Image = (Image) resources.GetObject("pictureBox3.Image");
-            this.pictureBox3.Location = new Point(0x24, 0xb8);
+            this.pictureBox3.Location = new Point(36, 184);
             this.pictureBox3.Name = "pictureBox3";
-            this.pictureBox3.Size = new Size(0xa5, 0x3a);
+            this.pictureBox3.Size = new Size(165, 58);
             this.pictureBox3.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox3.MouseDown += new MouseEventHandler(this.pictureBox3_MouseDown);
             this.pictureBox3.MouseUp += new MouseEventHandler(this.pictureBox3_MouseUp);
             this.pictureBox5.Image = (Image) resources.GetObject("pictureBox5.Image");
-            this.pictureBox5.Location = new Point(0x24, 120);
+            this.pictureBox5.Location = new Point(36, 120);
             this.pictureBox5.Name = "pictureBox5";
-            this.pictureBox5.Size = new Size(0xa5, 0x3a);
+            this.pictureBox5.Size = new Size(165, 58);
             this.pictureBox5.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox5.MouseDown += new MouseEventHandler(this.pictureBox5_MouseDown);
             this.pictureBox5.MouseUp += new MouseEventHandler(this.pictureBox5_MouseUp);
             this.pictureBox6.Image = (Image) resources.GetObject("pictureBox6.Image");
-            this.pictureBox6.Location = new Point(0x24, 0x38);
+            this.pictureBox6.Location = new Point(36, 56);
             this.pictureBox6.Name = "pictureBox6";
-            this.pictureBox6.Size = new Size(0xa5, 0x3a);
+            this.pictureBox6.Size = new Size(165, 58);
             this.pictureBox6.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox6.MouseDown += new MouseEventHandler(this.pictureBox6_MouseDown);
             this.pictureBox6.MouseUp += new MouseEventHandler(this.pictureBox6_MouseUp);
             this.pictureBox7.Image = (Image) resources.GetObject("pictureBox7.Image");
-            this.pictureBox7.Location = new Point(0x24, 0xb8);
+            this.pictureBox7.Location = new Point(36, 184);
             this.pictureBox7.Name = "pictureBox7";
-            this.pictureBox7.Size = new Size(0xa5, 0x3a);
+            this.pictureBox7.Size = new Size(165, 58);
             this.pictureBox7.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox8.Image = (Image) resources.GetObject("pictureBox8.Image");
-            this.pictureBox8.Location = new Point(0x24, 120);
+            this.pictureBox8.Location = new Point(36, 120);
             this.pictureBox8.Name = "pictureBox8";
-            this.pictureBox8.Size = new Size(0xa5, 0x3a);
+            this.pictureBox8.Size = new Size(165, 58);
             this.pictureBox8.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox9.Image = (Image) resources.GetObject("pictureBox9.Image");
-            this.pictureBox9.Location = new Point(0x24, 0x38);
+            this.pictureBox9.Location = new Point(36, 56);
             this.pictureBox9.Name = "pictureBox9";
-            this.pictureBox9.Size = new Size(0xa5, 0x3a);
+            this.pictureBox9.Size = new Size(165, 58);
             this.pictureBox9.SizeMode = PictureBoxSizeMode.StretchImage;
-            base.AutoScaleDimensions = new SizeF(96f, 96f);
-            base.AutoScaleMode = AutoScaleMode.Dpi;
-            base.AutoScroll = true;
+            this.AutoScaleDimensions = new SizeF(96f, 96f);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.AutoScroll = true;
             this.BackColor = Color.Black;
-            base.Controls.Add(this.pictureBox1);
-            base.Controls.Add(this.label1);
-            base.Controls.Add(this.pictureBox9);
-            base.Controls.Add(this.pictureBox8);
-            base.Controls.Add(this.pictureBox7);
-            base.Controls.Add(this.pictureBox6);
-            base.Controls.Add(this.pictureBox5);
-            base.Controls.Add(this.pictureBox3);
-            base.Controls.Add(this.pictureBox2);
-            base.Controls.Add(this.pictureBox4);
-            base.Name = "UseHistory";
-            base.Size = new Size(0xf1, 0x139);
-            base.ResumeLayout(false);
+            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.pictureBox9);
+            this.Controls.Add(this.pictureBox8);
+            this.Controls.Add(this.pictureBox7);
+            this.Controls.Add(this.pictureBox6);
+            this.Controls.Add(this.pictureBox5);
+            this.Controls.Add(this.pictureBox3);
+            this.Controls.Add(this.pictureBox2);
+            this.Controls.Add(this.pictureBox4);
+            this.Name = "UseHistory";
+            this.Size = new Size(241, 313);
+            this.ResumeLayout(false);
         }
     }
 }
