@@ -78,23 +78,23 @@ namespace welnerex
 
         public void SerialNumberIssue()
         {
-            Fep451O data = new Fep451O();
-            Fep451I datai = new Fep451I();
+            Fep451O fep451o = new Fep451O();
+            Fep451I fep451i = new Fep451I();
             // A new OTP id goes into the request; the id the server returns replaces it further
             // down.
             string strOid = this.owner.createOTPID();
-            data.OtpId = strOid;
+            fep451o.OtpId = strOid;
             string time = StringUtil.GetTimeSharedKey();
             // The same hashed key encodes the request and decodes the reply.
             string sharedKey = this.CreateSharedKey(time);
-            data.SharedKey = sharedKey;
-            byte[] sdata = data.GetBytes(sharedKey);
+            fep451o.SharedKey = sharedKey;
+            byte[] sdata = fep451o.GetBytes(sharedKey);
             sdata = FepIO.SendReceive(sdata, 0, sdata.Length);
             // Null means the server did not reply. In that case the label is cleared and a message
             // is shown instead of a serial.
             if (sdata != null)
             {
-                datai.SetBytes(sdata, 0, sdata.Length, sharedKey);
+                fep451i.SetBytes(sdata, 0, sdata.Length, sharedKey);
             }
             else
             {
@@ -108,27 +108,27 @@ namespace welnerex
                 return;
             }
             // A rejection from the server shows its response code and message.
-            if (datai.IsError())
+            if (fep451i.IsError())
             {
                 this.label_SerialNumber.Text = "";
                 Cursor.Current = Cursors.Default;
                 this.owner.menuNum = MainForm.MenuNum.DisplayMsg;
                 this.owner.ShowHideMainPanel();
-                string str2 = "응답코드: " + datai.ErrorCode + "\n" + datai.ErrorMesg;
+                string statement = "응답코드: " + fep451i.ErrorCode + "\n" + fep451i.ErrorMesg;
                 this.owner.displayMsg.menuNum = 0;
-                this.owner.displayMsg.SetMsg(str2);
+                this.owner.displayMsg.SetMsg(statement);
             }
             else
             {
-                string ds = datai.OtpSerialNumber.Trim();
-                this.owner.WriteDataFileSerialNumber(ds);
-                strOid = datai.OtpId.ToString().Trim();
+                string otpSerialNumber = fep451i.OtpSerialNumber.Trim();
+                this.owner.WriteDataFileSerialNumber(otpSerialNumber);
+                strOid = fep451i.OtpId.ToString().Trim();
                 this.owner.WriteDataFileOTPID(strOid);
-                this.owner.oidValue = datai.OtpId;
-                this.owner.seedValue = StringUtil.HexToBytes(datai.OtpKey);
-                this.owner.serviceName = Encoding.Default.GetBytes(datai.IssueInfo);
-                this.owner.userHash = Encoding.Default.GetBytes(datai.UserHash);
-                data.SharedKey = datai.UserHash;
+                this.owner.oidValue = fep451i.OtpId;
+                this.owner.seedValue = StringUtil.HexToBytes(fep451i.OtpKey);
+                this.owner.serviceName = Encoding.Default.GetBytes(fep451i.IssueInfo);
+                this.owner.userHash = Encoding.Default.GetBytes(fep451i.UserHash);
+                fep451o.SharedKey = fep451i.UserHash;
                 // A new issue clears the failure count.
                 this.owner.failCount = 0;
                 this.owner.otpIssueCreated = this.owner.OTP_ISSUE_CREATED_C;
@@ -138,7 +138,7 @@ namespace welnerex
                 this.owner.WriteDataFileIssueCreated(this.owner.otpIssueCreated);
                 this.owner.timeSetting.SetTime(false);
                 // Any text other than the default here lets the OK action proceed.
-                this.label_SerialNumber.Text = StringUtil.ChangeText(ds, 4, this.owner.TEXT_BOX_SEARCH_HYPHEN);
+                this.label_SerialNumber.Text = StringUtil.ChangeText(otpSerialNumber, 4, this.owner.TEXT_BOX_SEARCH_HYPHEN);
             }
         }
 
@@ -151,9 +151,9 @@ namespace welnerex
             byte[] bytes = Encoding.Default.GetBytes(_sharedKey);
             int hCtx = SHA2.CreateSHA2();
             IntPtr ptr = SHA2.SHA2_DigestToHexString(hCtx, bytes, bytes.Length);
-            string str2 = Marshal.PtrToStringBSTR(ptr);
+            string hexDigest = Marshal.PtrToStringBSTR(ptr);
             SHA2.DestroySHA2(hCtx);
-            return str2;
+            return hexDigest;
         }
 
         protected override void Dispose(bool disposing)
@@ -175,59 +175,59 @@ namespace welnerex
             this.pictureBox3 = new PictureBox();
             this.pictureBox2 = new PictureBox();
             this.label_SerialNumber = new Label();
-            base.SuspendLayout();
+            this.SuspendLayout();
             this.label1.ForeColor = Color.White;
-            this.label1.Location = new Point(20, 0x69);
+            this.label1.Location = new Point(20, 105);
             this.label1.Name = "label1";
-            this.label1.Size = new Size(0xc6, 0x74);
+            this.label1.Size = new Size(198, 116);
             this.label1.Text = "회원사 사이트에서 U-OTP+ 가입신청 시 시리얼 번호가 필요합니다. 회원사 사이트에서 U-OTP+가입을 진행해주세요.\r\n\r\nU-OTP+ 시리얼번호는 [메뉴] - [시리얼번호 보기]메뉴에서 다시 확인이 가능합니다.";
             this.label2.ForeColor = Color.White;
-            this.label2.Location = new Point(20, 0xa8);
+            this.label2.Location = new Point(20, 168);
             this.label2.Name = "label2";
-            this.label2.Size = new Size(0xc5, 100);
+            this.label2.Size = new Size(197, 100);
             this.label4.ForeColor = Color.White;
-            this.label4.Location = new Point(20, 0x36);
+            this.label4.Location = new Point(20, 54);
             this.label4.Name = "label4";
-            this.label4.Size = new Size(0xc6, 0x13);
+            this.label4.Size = new Size(198, 19);
             this.label4.Text = "U-OTP+ 시리얼번호";
             this.pictureBox1.Dock = DockStyle.Top;
             this.pictureBox1.Image = (Image) resources.GetObject("pictureBox1.Image");
             this.pictureBox1.Location = new Point(0, 0);
             this.pictureBox1.Name = "pictureBox1";
-            this.pictureBox1.Size = new Size(240, 0x27);
+            this.pictureBox1.Size = new Size(240, 39);
             this.pictureBox1.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox3.Image = (Image) resources.GetObject("pictureBox3.Image");
-            this.pictureBox3.Location = new Point(0, 0x49);
+            this.pictureBox3.Location = new Point(0, 73);
             this.pictureBox3.Name = "pictureBox3";
-            this.pictureBox3.Size = new Size(240, 0x19);
+            this.pictureBox3.Size = new Size(240, 25);
             this.pictureBox3.SizeMode = PictureBoxSizeMode.StretchImage;
             this.pictureBox2.Dock = DockStyle.Top;
             this.pictureBox2.Image = (Image) resources.GetObject("pictureBox2.Image");
-            this.pictureBox2.Location = new Point(0, 0x27);
+            this.pictureBox2.Location = new Point(0, 39);
             this.pictureBox2.Name = "pictureBox2";
-            this.pictureBox2.Size = new Size(240, 0x18);
+            this.pictureBox2.Size = new Size(240, 24);
             this.pictureBox2.SizeMode = PictureBoxSizeMode.StretchImage;
             this.label_SerialNumber.BackColor = Color.White;
             this.label_SerialNumber.Font = new Font("Tahoma", 10f, FontStyle.Bold);
             this.label_SerialNumber.ForeColor = Color.Black;
-            this.label_SerialNumber.Location = new Point(0x1a, 0x4d);
+            this.label_SerialNumber.Location = new Point(26, 77);
             this.label_SerialNumber.Name = "label_SerialNumber";
-            this.label_SerialNumber.Size = new Size(0xba, 0x12);
+            this.label_SerialNumber.Size = new Size(186, 18);
             this.label_SerialNumber.TextAlign = ContentAlignment.TopCenter;
-            base.AutoScaleDimensions = new SizeF(96f, 96f);
-            base.AutoScaleMode = AutoScaleMode.Dpi;
-            base.AutoScroll = true;
+            this.AutoScaleDimensions = new SizeF(96f, 96f);
+            this.AutoScaleMode = AutoScaleMode.Dpi;
+            this.AutoScroll = true;
             this.BackColor = Color.Black;
-            base.Controls.Add(this.label_SerialNumber);
-            base.Controls.Add(this.pictureBox3);
-            base.Controls.Add(this.label4);
-            base.Controls.Add(this.label2);
-            base.Controls.Add(this.pictureBox2);
-            base.Controls.Add(this.pictureBox1);
-            base.Controls.Add(this.label1);
-            base.Name = "SerialNumberIssueView";
-            base.Size = new Size(240, 0x10c);
-            base.ResumeLayout(false);
+            this.Controls.Add(this.label_SerialNumber);
+            this.Controls.Add(this.pictureBox3);
+            this.Controls.Add(this.label4);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.pictureBox2);
+            this.Controls.Add(this.pictureBox1);
+            this.Controls.Add(this.label1);
+            this.Name = "SerialNumberIssueView";
+            this.Size = new Size(240, 268);
+            this.ResumeLayout(false);
         }
     }
 }
