@@ -17,7 +17,7 @@ namespace welnerex
         private System.Windows.Forms.PictureBox pictureBox2;
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.Label label2;
-        private TextBox textBoxResNo;
+        private TextBox textBoxPass;
         private System.Windows.Forms.Label label4;
         private PictureBox pictureBox3;
         private PictureBox pictureBox4;
@@ -46,7 +46,7 @@ namespace welnerex
             this.pictureBox2 = new System.Windows.Forms.PictureBox();
             this.pictureBox1 = new System.Windows.Forms.PictureBox();
             this.label2 = new System.Windows.Forms.Label();
-            this.textBoxResNo = new System.Windows.Forms.TextBox();
+            this.textBoxPass = new System.Windows.Forms.TextBox();
             this.label4 = new System.Windows.Forms.Label();
             this.pictureBox3 = new System.Windows.Forms.PictureBox();
             this.pictureBox4 = new System.Windows.Forms.PictureBox();
@@ -78,16 +78,16 @@ namespace welnerex
             this.label2.Size = new System.Drawing.Size(198, 78);
             this.label2.Text = "오류횟수 초기화\r\n\r\n회원사 사이트에서 OTP번호를 잘못입력한 횟수를 초기화합니다.";
             // 
-            // textBoxResNo
+            // textBoxPass
             // 
-            this.textBoxResNo.BorderStyle = System.Windows.Forms.BorderStyle.None;
-            this.textBoxResNo.ForeColor = System.Drawing.Color.Black;
-            this.textBoxResNo.Location = new System.Drawing.Point(26, 140);
-            this.textBoxResNo.Name = "textBoxResNo";
-            this.textBoxResNo.PasswordChar = '*';
-            this.textBoxResNo.Size = new System.Drawing.Size(189, 21);
-            this.textBoxResNo.TabIndex = 6;
-            this.textBoxResNo.GotFocus += new System.EventHandler(textBoxResNo_GotFocus);
+            this.textBoxPass.BorderStyle = System.Windows.Forms.BorderStyle.None;
+            this.textBoxPass.ForeColor = System.Drawing.Color.Black;
+            this.textBoxPass.Location = new System.Drawing.Point(26, 140);
+            this.textBoxPass.Name = "textBoxPass";
+            this.textBoxPass.PasswordChar = '*';
+            this.textBoxPass.Size = new System.Drawing.Size(189, 21);
+            this.textBoxPass.TabIndex = 6;
+            this.textBoxPass.GotFocus += new System.EventHandler(textBoxPass_GotFocus);
             // 
             // label4
             // 
@@ -122,7 +122,7 @@ namespace welnerex
             this.BackColor = System.Drawing.Color.Black;
             this.Controls.Add(this.pictureBox4);
             this.Controls.Add(this.label2);
-            this.Controls.Add(this.textBoxResNo);
+            this.Controls.Add(this.textBoxPass);
             this.Controls.Add(this.label4);
             this.Controls.Add(this.pictureBox3);
             this.Controls.Add(this.pictureBox2);
@@ -149,21 +149,21 @@ namespace welnerex
                 label4.Show();
                 pictureBox3.Show();
 
-                textBoxResNo.Show();
-                textBoxResNo.Text = "";
-                textBoxResNo.Focus();
+                textBoxPass.Show();
+                textBoxPass.Text = "";
+                textBoxPass.Focus();
             }
             else
             {
                 label4.Hide();
                 pictureBox3.Hide();
-                textBoxResNo.Hide();
+                textBoxPass.Hide();
             }
         }
 
         public void buttonUp_Click(object sender, EventArgs e)
         {
-            textBoxResNo.Text = "";
+            textBoxPass.Text = "";
             this.pictureBox1.Focus();
             owner.menuNum = MainForm.MenuNum.OtpView;
             owner.ShowHideMainPanel();
@@ -175,9 +175,9 @@ namespace welnerex
             {
                 // Input shorter than 4 characters is rejected without reading the data file and
                 // without counting a wrong try.
-                if (textBoxResNo.Text == null || textBoxResNo.Text.Length < 4)
+                if (textBoxPass.Text == null || textBoxPass.Text.Length < 4)
                 {
-                    this.textBoxResNo.Text = "";
+                    this.textBoxPass.Text = "";
                     this.pictureBox1.Focus();
                     string msg = "4~8자리 잠금비밀번호를 정확히 입력하세요.";
                     owner.menuNum = MainForm.MenuNum.DisplayMsg;
@@ -188,10 +188,10 @@ namespace welnerex
                     return;
                 }
                 // A nonzero result means the PIN did not match.
-                int err = owner.ReadDataFile(textBoxResNo.Text);
+                int err = owner.ReadDataFile(textBoxPass.Text);
                 if (err != 0)
                 {		// 비번불일치
-                    this.textBoxResNo.Text = "";
+                    this.textBoxPass.Text = "";
                     this.pictureBox1.Focus();
                     // failCount is a byte, so the count is raised in an int for the message text,
                     // then cast back.
@@ -221,7 +221,7 @@ namespace welnerex
                         msg += "에서 재발급 또는 해지 후 재가입하시어 이용바랍니다.";
                         owner.displayMsg.menuNum = MainForm.MenuNum.InitTerminalView;
                     }
-                    owner.pinNumber = Encoding.Default.GetBytes(textBoxResNo.Text);
+                    owner.pinNumber = Encoding.Default.GetBytes(textBoxPass.Text);
                     owner.WriteDataFile2();
                     owner.displayMsg.SetMsg(msg);
                     return;
@@ -235,7 +235,7 @@ namespace welnerex
                     owner.WriteDataFile2();
 
                     Cursor.Current = Cursors.WaitCursor;
-                    InitErrorCnt(textBoxResNo.Text);
+                    InitErrorCnt(textBoxPass.Text);
                     owner.ShowHideMainPanel();
                     return;
                 }
@@ -252,9 +252,9 @@ namespace welnerex
         /// Every outcome ends on DisplayMsg with the cursor restored. No connection or a server
         /// error returns here, and success returns to OtpView.
         /// </summary>
-        public void InitErrorCnt(string resno)
+        public void InitErrorCnt(string passWord)
         {
-            this.textBoxResNo.Text = "";
+            this.textBoxPass.Text = "";
             this.pictureBox1.Focus();
             Net.Fep452O fep452o = new Net.Fep452O();
             Net.Fep452I fep452i = new Net.Fep452I();
@@ -307,7 +307,7 @@ namespace welnerex
             owner.displayMsg.menuNum = MainForm.MenuNum.OtpView;
         }
 
-        private void textBoxResNo_GotFocus(object sender, EventArgs e)
+        private void textBoxPass_GotFocus(object sender, EventArgs e)
         {
             // Turns on the soft input panel so the PIN can be typed.
             owner.sip.Enabled = true;

@@ -123,7 +123,7 @@ namespace Security.Tests
             MainForm f = Issued(false);
             User(f).Errors = 7;
             Menu(f, "메뉴>2. 오류횟수 초기화");
-            Assert.False(View(f, "textBoxResNo").Visible);
+            Assert.False(View(f, "InitErrorCountView").Controls["textBoxPass"].Visible);
             Menu(f, "확인");
             Assert.Contains("초기화되었습니다", Msg(f));
             Assert.Equal(0, User(f).Errors);
@@ -132,7 +132,7 @@ namespace Security.Tests
             f = WithPassWord("1234");
             User(f).Errors = 7;
             Menu(f, "메뉴>2. 오류횟수 초기화");
-            Type(f, "InitErrorCountView", "textBoxResNo", "1234");
+            Type(f, "InitErrorCountView", "textBoxPass", "1234");
             Menu(f, "확인");
             Assert.Contains("초기화되었습니다", Msg(f));
             Assert.Equal(0, User(f).Errors);
@@ -141,7 +141,7 @@ namespace Security.Tests
             for (int i = 1; i <= 3; i++)
             {
                 Menu(f, i == 1 ? "메뉴>2. 오류횟수 초기화" : "확인");
-                Type(f, "InitErrorCountView", "textBoxResNo", "9999");
+                Type(f, "InitErrorCountView", "textBoxPass", "9999");
                 Menu(f, "확인");
                 Assert.Contains("비밀번호 " + i + "회 오류", Msg(f));
             }
