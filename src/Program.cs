@@ -18,8 +18,8 @@ namespace welnerex
                     IntroForm introForm = new IntroForm();
                     introForm.Show();
                     introForm.Refresh();
-                    MainForm form2 = new MainForm();
-                    Application.Run(form2);
+                    MainForm mainForm = new MainForm();
+                    Application.Run(mainForm);
                 }
                 else
                 {

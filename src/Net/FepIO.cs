@@ -22,7 +22,7 @@ namespace welnerex.Net
 
 			byte[] length = { 0, 0, 0, 0, 0 };
 			scode = new byte[FepHeader.SCODE_LENGTH];
-			Socket dl = null;
+			Socket socket = null;
 			IPEndPoint ep = null;
 
 			bool foundDun = false;
@@ -51,9 +51,9 @@ namespace welnerex.Net
 			{
 				ep = new IPEndPoint(IPAddress.Parse(INET_ADDR), INET_PORT);
 				// Create the socket
-				dl = new Socket(ep.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
-				if (dl != null)
-					dl.Connect(ep);
+				socket = new Socket(ep.AddressFamily, SocketType.Stream, ProtocolType.Tcp);
+				if (socket != null)
+					socket.Connect(ep);
 			}
 			catch(SocketException)
 			{
@@ -61,11 +61,11 @@ namespace welnerex.Net
 			catch(Exception)
 			{
 			}
-			if (dl == null || !dl.Connected)
+			if (socket == null || !socket.Connected)
             {
-                if (dl != null)
+                if (socket != null)
                 {
-					dl.Close();
+					socket.Close();
 					connMgr.RequestDisconnect();
 				}
 				return null;
@@ -86,28 +86,28 @@ namespace welnerex.Net
 
 				scode[0] = FepHeader.SCODE_BYTE;
 	
-				dl.Send(scode, 0, scode.Length, SocketFlags.None);
+				socket.Send(scode, 0, scode.Length, SocketFlags.None);
 			
 				// Send length
-				dl.Send(length, 0, length.Length, SocketFlags.None);
+				socket.Send(length, 0, length.Length, SocketFlags.None);
 			
 				// Send body
-				dl.Send(send, off, len, SocketFlags.None);
+				socket.Send(send, off, len, SocketFlags.None);
 
 				// Receive SCODE
-				r = dl.Receive(scode, 0, scode.Length, SocketFlags.None);
+				r = socket.Receive(scode, 0, scode.Length, SocketFlags.None);
 				if((r != scode.Length) || (scode[0] != FepHeader.SCODE_BYTE)) {
-					dl.Close();
+					socket.Close();
 					connMgr.RequestDisconnect();
 					return null;
 				}
 
 				// Receive length
-				r = dl.Receive(length, 0, length.Length, SocketFlags.None);
+				r = socket.Receive(length, 0, length.Length, SocketFlags.None);
 				// A single Receive must return all five length bytes. A short read counts as
 				// failure.
 				if(r != length.Length) {
-					dl.Close();
+					socket.Close();
 					connMgr.RequestDisconnect();
 					return null;
 				}
@@ -128,10 +128,10 @@ namespace welnerex.Net
 				// Zero means the peer closed.
 				for(i=0;i < j;)
 				{
-					r = dl.Receive(buffer, i, buffer.Length-i, SocketFlags.None);
+					r = socket.Receive(buffer, i, buffer.Length-i, SocketFlags.None);
 					if(r <= 0)
 					{
-						dl.Close();
+						socket.Close();
 						connMgr.RequestDisconnect();
 						return null;
 					}
@@ -139,19 +139,19 @@ namespace welnerex.Net
 				}
 
 				// close
-				dl.Close();
+				socket.Close();
 				connMgr.RequestDisconnect();
 				result = buffer;
 			}
 			catch(SocketException)
 			{
-				dl.Close();
+				socket.Close();
 				connMgr.RequestDisconnect();
 				return null;
 			}
 			catch(Exception)
 			{
-				dl.Close();
+				socket.Close();
 				connMgr.RequestDisconnect();
 				return null;
 			}
