@@ -21,7 +21,7 @@ namespace welnerex.Net
 		public static int USE_TIME					= 6;
 		public static int USE_FLAG					= 7;
 		public static int USE_NAME				= 8;
-		public static int OTP						= 8;
+		public static int OTP						= 9;
 
 		/// <summary>
 		/// Offsets come out as 0, 10, 20, 24, 28, 30, 40, 48, 88, 128, and SIZE comes out as 136.
